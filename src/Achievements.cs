@@ -36,7 +36,7 @@ public class Achievements : MonoBehaviour {
         {
             checkTextures[3].enabled = true;
             checkTextures[2].enabled = false;
-            achivLabels[0].text = "Brozne Arrow – 2x score";
+            achivLabels[0].text = "Bronze Arrow – 2x score";
         }
         else
             checkTextures[3].enabled = false;

@@ -221,13 +221,13 @@ public class ArrowHit : MonoBehaviour
             _ArrowOnGround = true;
             Invoke("DestroyArrow", 2);
 
-            if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+            if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
             {
                 m_drawBowScript.ChangeTargetPosition(false);
             }
-            // Any ground hit in STANDARD mode resets the bullseye streak, but only until it
+            // Any ground hit in LAZY_ARROWS mode resets the bullseye streak, but only until it
             // reaches 3; after that the unlock count is kept.
-            if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+            if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
             {
                 SaveGame.m_bullseye = 0;
                 PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -278,9 +278,9 @@ public class ArrowHit : MonoBehaviour
                 m_s_step++;
 
                 #region play games - achiv. inc. on bullseye
-                // Only STANDARD mode bullseyes count towards the level unlock and the online
+                // Only LAZY_ARROWS mode bullseyes count towards the level unlock and the online
                 // achievement increment.
-                if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+                if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye++; // checking if any bulls eye in row
                     ((PlayGamesPlatform)Social.Active).IncrementAchievement("ACHIEVEMENT_ID_PLACEHOLDER", 1, (bool success) =>
@@ -295,7 +295,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 100;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -305,7 +305,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 50;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -315,7 +315,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 30;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -325,7 +325,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 20;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -335,7 +335,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 10;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -438,9 +438,9 @@ public class ArrowHit : MonoBehaviour
             m_pointsObject = (GameObject)Instantiate(pointsPrefab);
             Invoke("DestroyArrow", 1);
 
-            // In STANDARD mode the target moves and the bow is re-armed after one second; in other
+            // In LAZY_ARROWS mode the target moves and the bow is re-armed after one second; in other
             // modes the bow is not re-armed here.
-            if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+            if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
                 Invoke("ChangeTarget", 1);
 
             #region target hit in shooting rush mode 
@@ -459,7 +459,7 @@ public class ArrowHit : MonoBehaviour
 
     void ChangeTarget()
     {
-        if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.STANDARD)
+        if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
             m_drawBowScript.ChangeTargetPosition(true);
         m_drawBowScript.m_isBowReady = true;
     }

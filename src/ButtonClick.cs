@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using GooglePlayGames;
 
 public class ButtonClick : MonoBehaviour {
 
@@ -178,6 +179,8 @@ public class ButtonClick : MonoBehaviour {
 		}
 	}
 	void Awake(){
+		// Play Games becomes the active social platform before anything reports to it.
+		PlayGamesPlatform.Activate();
 		// Awake runs before Start, so SaveGame is loaded from PlayerPrefs before Start reads it. A
 		// missing key reads as 0. A powerup count of 5 already in memory is kept unless the stored
 		// value is above 5. For example, memory 5 and stored 3 keeps 5, stored 7 gives 7, and

@@ -151,7 +151,7 @@ public class FlurryBaseFullAds : MonoBehaviour
 		Debug.Log("Reklama wyświetlona. Można przejść dalej");
 	}
 
-	private void flurryEventReceiverr(string message)
+	private void flurryEventReceiver(string message)
 	{
 		// Throws ArgumentException if the message does not match an enum member exactly.
 		FlurryEventReceiver receiver = (FlurryEventReceiver)System.Enum.Parse(typeof(FlurryEventReceiver), message);

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+/// <summary>The type of ButtonClick.__ScoreScript; nothing calls it.</summary>
+public class Score : MonoBehaviour {
+}
