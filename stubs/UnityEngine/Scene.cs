@@ -87,7 +87,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component, new()
 		{
 			var c = (T)Attach(new T());
-			if (Engine.s_loaded) Engine.Wake(this);
+			Engine.Wake(this);
 			return c;
 		}
 
