@@ -74,6 +74,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_s_points += 500;
                 m_totalPointsLabel.text = m_s_points.ToString();
+                m_drawBowScript.m_totalscore = m_s_points;
                 PowerupLabel("+500 Points");
             }
             else if (m_drawBowScript.m_selectedPowerup == 3)
@@ -96,6 +97,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_s_points += 300;
                 m_totalPointsLabel.text = m_s_points.ToString();
+                m_drawBowScript.m_totalscore = m_s_points;
                 PowerupLabel("+300 Points");
             }
             else if (m_drawBowScript.m_selectedPowerup == 5)
@@ -118,6 +120,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_s_points += 100;
                 m_totalPointsLabel.text = m_s_points.ToString();
+                m_drawBowScript.m_totalscore = m_s_points;
                 PowerupLabel("+100 Points");
             }
             else if (m_drawBowScript.m_selectedPowerup == 7)

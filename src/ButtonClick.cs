@@ -93,8 +93,11 @@ public class ButtonClick : MonoBehaviour {
 			// here.
 			if (!SaveGame.m_morePlayers)
 			{
-				for(int i=1; i < panelsNumber.Length; i++){
-					NGUITools.SetActive(panelsNumber[i], false);
+				// A started game keeps the settings panel opened above.
+				if(!SaveGame.gameStarted){
+					for(int i=1; i < panelsNumber.Length; i++){
+						NGUITools.SetActive(panelsNumber[i], false);
+					}
 				}
 				SaveGame.m_playersAmount = 1;
 			}
@@ -445,13 +448,15 @@ public class ButtonClick : MonoBehaviour {
 			panelsNumber[3].SetActive(false);
 			panelsNumber[4].SetActive(true);
 			// Going to the map and bow panel shows the saved map and bow, not the indices browsed
-			// last.
+			// last, and the indices follow them so that Play applies what is shown.
 			if(m_bowNumber > 0 && SaveGame.bowChoose == 0){
 				m_lockedBowSpirte.enabled = false;
 				playButton.SetActive(true);
 			}
 			m_mapSprite.sprite = mapSprites[SaveGame.mapChoose];
 			m_bowSprite.sprite = bowSprites[SaveGame.bowChoose];
+			m_mapNumber = SaveGame.mapChoose;
+			m_bowNumber = SaveGame.bowChoose;
 		}
 	}
 	public void LeftButtonClick()

@@ -58,7 +58,11 @@ public class FlurryBase : MonoBehaviour
 	{
 		get
 		{
+#if UNITY_IPHONE
+			return _iOSAppID;
+#else
 			return _AndroidAppID;
+#endif
 		}
 	}
 

@@ -52,7 +52,11 @@ public class FlurryBaseFullAds : MonoBehaviour
 	{
 		get
 		{
+#if UNITY_IPHONE
+			return _iOSAppID;
+#else
 			return _AndroidAppID;
+#endif
 		}
 	}
 

@@ -159,6 +159,10 @@ public class ArrowTests
 			Assert.Equal(label != null && label.EndsWith("Points") ? int.Parse(gain) : 0, Total(game));
 			Assert.Equal(powerup >= 7 && powerup <= 9 ? powerup - 6 : 0, game.bow.m_arrowColor);
 		}
+		// Powerup points stay in the total that the next arrows start from.
+		Game next = Playing("rushButton");
+		next.Run("powerup 2", "miss", "shoot 0");
+		Assert.Equal(500 + 120, Total(next));
 	}
 
 	[Fact]

@@ -58,6 +58,12 @@ public class MenuTests
 		Assert.Equal(ButtonClick.GameModeTypes.SHOOTING_RUSH, game.menu.GameMode);
 		Assert.Equal(4, PlayerPrefs.GetInt("adscount"));
 
+		Reset();
+		SaveGame.gameStarted = true;
+		SaveGame.m_oneRound = false;
+		new Game();
+		OnlyOpen("playersPanel");
+
 		Reset("adscount=3 map=3");
 		SaveGame.m_morePlayers = true;
 		SaveGame.m_modeChoose = 2;
@@ -174,6 +180,10 @@ public class MenuTests
 		game.Run("tap playButton");
 		Assert.Equal(new[] { 3, 2 }, new[] { PlayerPrefs.GetInt("map"), PlayerPrefs.GetInt("bowSkin") });
 		Assert.Equal(new[] { 3, 2 }, new[] { SaveGame.mapChoose, SaveGame.bowChoose });
+
+		// Back resets the indices; coming again shows the saved map and bow, and Play keeps them.
+		game.Run("tap backRoundButton", "tap nextSettingsButton", "tap playButton");
+		Assert.Equal(new[] { 3, 2 }, new[] { PlayerPrefs.GetInt("map"), PlayerPrefs.GetInt("bowSkin") });
 	}
 
 	[Fact]
