@@ -153,11 +153,11 @@ public class ArrowHit : MonoBehaviour
         m_tweenPositionScript = powerupPrefab.GetComponent<TweenPosition>();
         m_tweenPositionScript.from = new Vector3(transform.position.x * m_worldToGuiRatio, transform.position.y * m_worldToGuiRatio);
         m_tweenPositionScript.to = new Vector3(m_tweenPositionScript.from.x, m_tweenPositionScript.from.y + 50);
-        powerupPrefab.GetComponent<UILabel>().text = powerupName.ToString();
+        powerupPrefab.GetComponent<UILabel>().text = powerupName;
 
         // The tween and text are set on the prefab before it is cloned, so the clone picks them
         // up; the prefab itself keeps the last values written.
-        m_powerupObject = (GameObject)Instantiate(powerupPrefab);
+        m_powerupObject = Instantiate(powerupPrefab);
     }
 
     // Use this for initialization
@@ -224,13 +224,13 @@ public class ArrowHit : MonoBehaviour
             _ArrowOnGround = true;
             Invoke("DestroyArrow", 2);
 
-            if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+            if (m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
             {
                 m_drawBowScript.ChangeTargetPosition(false);
             }
             // Any ground hit in LAZY_ARROWS mode resets the bullseye streak, but only until it
             // reaches 3; after that the unlock count is kept.
-            if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+            if (SaveGame.m_bullseye < 3 && m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
             {
                 SaveGame.m_bullseye = 0;
                 PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -283,7 +283,7 @@ public class ArrowHit : MonoBehaviour
                 #region play games - achiv. inc. on bullseye
                 // Only LAZY_ARROWS mode bullseyes count towards the level unlock and the online
                 // achievement increment.
-                if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+                if (m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye++; // checking if any bulls eye in row
                     ((PlayGamesPlatform)Social.Active).IncrementAchievement("ACHIEVEMENT_ID_PLACEHOLDER", 1, (bool success) =>
@@ -298,7 +298,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 100;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+                if (SaveGame.m_bullseye < 3 && m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -308,7 +308,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 50;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+                if (SaveGame.m_bullseye < 3 && m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -318,7 +318,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 30;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+                if (SaveGame.m_bullseye < 3 && m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -328,7 +328,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 20;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+                if (SaveGame.m_bullseye < 3 && m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -338,7 +338,7 @@ public class ArrowHit : MonoBehaviour
             {
                 m_value = 10;
                 m_s_step++;
-                if (SaveGame.m_bullseye < 3 && (int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+                if (SaveGame.m_bullseye < 3 && m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 {
                     SaveGame.m_bullseye = 0;
                     PlayerPrefs.SetInt("bullseye", SaveGame.m_bullseye);
@@ -438,12 +438,12 @@ public class ArrowHit : MonoBehaviour
 
             m_drawBowScript.m_totalscore = m_s_points;
 
-            m_pointsObject = (GameObject)Instantiate(pointsPrefab);
+            m_pointsObject = Instantiate(pointsPrefab);
             Invoke("DestroyArrow", 1);
 
             // In LAZY_ARROWS mode the target moves and the bow is re-armed after one second; in other
             // modes the bow is not re-armed here.
-            if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+            if (m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
                 Invoke("ChangeTarget", 1);
 
             #region target hit in shooting rush mode 
@@ -462,7 +462,7 @@ public class ArrowHit : MonoBehaviour
 
     void ChangeTarget()
     {
-        if ((int)m_buttonClickScript.GameMode == (int)ButtonClick.GameModeTypes.LAZY_ARROWS)
+        if (m_buttonClickScript.GameMode == ButtonClick.GameModeTypes.LAZY_ARROWS)
             m_drawBowScript.ChangeTargetPosition(true);
         m_drawBowScript.m_isBowReady = true;
     }

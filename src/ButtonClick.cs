@@ -42,7 +42,7 @@ public class ButtonClick : MonoBehaviour {
 
 	void Start () 
 	{
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		m_buttonRushColor = GameObject.Find ("rushLabel").GetComponent<UILabel>();	
 		m_buttonArrowsColor = GameObject.Find ("arrowsLabel").GetComponent<UILabel>();
 		m_gamesLabel = GameObject.Find ("gamesLabel").GetComponent<UILabel> ();
