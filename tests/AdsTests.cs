@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Fresh;
 
-/// <summary>Jobs 13 and 14: the banner and full-screen ads, and the full-screen ad session.</summary>
+/// <summary>The banner and full-screen ads, and the full-screen ad session.</summary>
 public class AdsTests
 {
 	static int Count(string text) { return Log.Split('\n').Count(line => line.TrimEnd() == text); }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Fresh;
 
-/// <summary>Jobs 9 to 12: an arrow that hits, misses, takes a powerup, flies or lies stuck.</summary>
+/// <summary>An arrow that hits, misses, takes a powerup, flies or lies stuck.</summary>
 public class ArrowTests
 {
 	static Game Playing(string mode, string prefs = "")

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Fresh;
 
-/// <summary>Jobs 1 to 8: the menu, the achievements screen and the shop.</summary>
+/// <summary>The menu, the achievements screen and the shop.</summary>
 public class MenuTests
 {
 	static readonly string[] Panels = { "mainPanel", "achievementsPanel", "leaderboardsPanel", "playersPanel", "mapBowPanel", "shopPanel" };
