@@ -93,12 +93,8 @@ public class ButtonClick : MonoBehaviour {
 			// here.
 			if (!SaveGame.m_morePlayers)
 			{
-				// A started game keeps the settings panel opened above.
-				if(!SaveGame.gameStarted){
-					for(int i=1; i < panelsNumber.Length; i++){
-						NGUITools.SetActive(panelsNumber[i], false);
-					}
-				}
+				// The panels were already set above: closed on a fresh start, the settings panel
+				// open in a started game.
 				SaveGame.m_playersAmount = 1;
 			}
 			else{
